@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class AlbumItem : MonoBehaviour {
+
+	private int albumIndex;
+	private string albumPath;
+	private PaintAlbum albumManager;
+	private bool click;
+	Color nonecolor = new Color(1f,0,0,0f);
+	Color okcolor = new Color(1,1,1,1);
+	public void InitAlbumItem(PaintAlbum manager ,int i,Texture2D t2d){
+		albumIndex = i;
+		albumManager = manager;
+		if(t2d == null){
+			GetComponent<RawImage>().color = nonecolor;
+			click = false;
+		}else{
+			GetComponent<RawImage>().color = okcolor;
+			GetComponent<RawImage>().texture = t2d;
+			click = true;
+		}
+	}
+	void Start(){
+		GetComponent<Button>().onClick.AddListener(()=>{
+			OnClick();
+		});
+	}
+	public void OnClick(){
+		if(click)
+			albumManager.OpenPhotos(albumIndex);
+	}
+}

@@ -1,0 +1,107 @@
+using UnityEngine;
+using System;
+using System.IO;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+/// <summary>
+/// Turns objects of the given Type into UTF-8 XML text and back, and reads or writes that text as
+/// files.
+/// </summary>
+public class xml: MonoBehaviour
+{
+    public xml() { }
+    /// <summary>
+    /// 反序列化指定的数据
+    /// </summary>
+    public object LoadAsset(string data,Type obj)
+    {
+        // An empty string returns null instead of being deserialized.
+        if (data != string.Empty)//如果数据不为空
+        { 
+            return this.DeserializeObject(data,obj);
+        }
+        return null;
+    }
+    /// <summary> 
+    /// 读取指定文件并反序列化其内容 
+    /// </summary> 
+    public object Load(string path,Type obj)
+    {
+        // The whole file is read as text; an empty file returns null.
+        StreamReader sr = File.OpenText(path);
+        string s = sr.ReadToEnd();
+        sr.Close();
+        if (s != string.Empty)//如果内容不为空
+        {
+            return this.DeserializeObject(s, obj);
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// 把目标对象序列化后保存到指定路径。
+    /// </summary>
+    public void Save(string path, object data,Type obj)
+    {
+        string sql = SerializeObject(data,obj);
+        StreamWriter sw ;
+        FileInfo t = new FileInfo(path);
+        // An existing file is deleted first, so the new text fully replaces it.
+        if (!t.Exists)//如果文件不存在，就新建文件
+        {
+            sw = t.CreateText();
+        }
+        else
+        {
+            t.Delete();
+            sw = t.CreateText();
+        }
+        sw.Write(sql);
+        sw.Close();
+    }
+    private string SerializeObject(object tobject, Type obj)
+    {
+        string xmlizedString = null;
+        MemoryStream memoryStream = new MemoryStream();
+        XmlSerializer xs = new XmlSerializer(obj);
+        XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
+        xs.Serialize(xmlTextWriter, tobject);
+        memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
+        xmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
+        return xmlizedString;
+    }
+    /// <summary>
+    ///  反序列化对象
+    /// </summary>
+    private object DeserializeObject(string pXmlizedString, Type obj)
+    {
+        XmlSerializer xs = new XmlSerializer(obj);
+        MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
+        XmlReaderSettings settings = new XmlReaderSettings();
+        // A null resolver stops the reader from fetching external resources the document refers
+        // to.
+        settings.XmlResolver = null;
+        XmlReader reader = XmlReader.Create(memoryStream, settings);
+        return xs.Deserialize(reader);
+    }
+    /// <summary>
+    /// UTF8字节数组转字符串
+    /// </summary>
+    private string UTF8ByteArrayToString(byte[] characters)
+    {
+        // Invalid bytes become replacement characters instead of throwing.
+        UTF8Encoding encoding = new UTF8Encoding();
+        string constr = encoding.GetString(characters);
+        return constr;
+    }
+    /// <summary>
+    /// 字符串转UTF8字节数组
+    /// </summary>
+    private Byte[] StringToUTF8ByteArray(string XmlString)
+    {
+        UTF8Encoding encoding = new UTF8Encoding();
+        Byte[] byteArray = encoding.GetBytes(XmlString);
+        return byteArray;
+    }
+}

@@ -183,6 +183,12 @@ namespace UnityEngine
 			if (g != null) g.SendMessage(methodName, value);
 		}
 
+		/// <summary>The root objects of the running world, in the order they were made.</summary>
+		public static GameObject[] Roots()
+		{
+			return roots.Where(g => !g.destroyed).ToArray();
+		}
+
 		internal static IEnumerable<GameObject> LiveObjects()
 		{
 			return roots.ToList().SelectMany(r => r.Tree(true)).Where(g => !g.destroyed);

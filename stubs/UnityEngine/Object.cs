@@ -215,6 +215,11 @@ namespace UnityEngine
 			return gameObject.components.OfType<T>().FirstOrDefault();
 		}
 
+		public T[] GetComponents<T>()
+		{
+			return gameObject.components.OfType<T>().ToArray();
+		}
+
 		public T GetComponentInChildren<T>()
 		{
 			return gameObject.Tree(false).SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
@@ -329,6 +334,10 @@ namespace UnityEngine
 			Vector3 l = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
 		}
+
+		public int childCount { get { return children.Count; } }
+
+		public Transform GetChild(int index) { return children[index]; }
 
 		public Transform Find(string name)
 		{

@@ -8,7 +8,13 @@ namespace IxvaLin.Core.Registration
 {
 	public class ClientRegistration : MonoBehaviour, IDisposable
 	{
-		protected const string url = "http://www.vendor.example/content/paintar/php/paintar.php";
+		/// <summary>
+		/// The environment variable REGISTRATION_URL, else the publisher's server.
+		/// </summary>
+		protected static string url
+		{
+			get { return Environment.GetEnvironmentVariable("REGISTRATION_URL") ?? "http://www.vendor.example/content/paintar/php/paintar.php"; }
+		}
 
 		protected static ClientRegistration _instance;
 

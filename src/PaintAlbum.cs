@@ -202,9 +202,9 @@ public class PaintAlbum : MonoBehaviour {
         album.RemoveAlbum(i);
         albumTexture.RemoveAt(i);
         SaveAlbum();
-        // Page count. For example, 12 photos give (12 - 0) / 6 + 1 = 3 pages, the last one empty;
-        // 13 photos also give 3.
-        pageNum = (album.albumsList.Count - album.albumsList.Count % 6) / 6 + 1;
+        // Page count: the pages that the photos fill, one at least. For example, 12 photos give 2
+        // pages, 13 give 3 and none gives 1.
+        pageNum = (album.albumsList.Count - 1) / 6 + 1;
         Debug.LogError("相册数量:" + album.albumsList.Count+ " | 收藏页面数量:" + pageNum);
         RefreshAlbum();
     }
@@ -311,7 +311,8 @@ public class PaintAlbum : MonoBehaviour {
             }
             if (i.Count > 0)
             {
-                for (int j = 0; j <i.Count ; j++)
+                // Removed from the last index down, so earlier removals do not shift the later ones.
+                for (int j = i.Count - 1; j >= 0; j--)
                 {
                     album.RemoveAlbum(i[j]);
                 }   
@@ -329,7 +330,7 @@ public class PaintAlbum : MonoBehaviour {
                     lda.AddComponent<LoadAlbumTexture>();
                     lda.GetComponent<LoadAlbumTexture>().Load(album.GetAlbumPath(j), j, this);
                 }
-                pageNum = (album.albumsList.Count - album.albumsList.Count % 6) / 6 + 1;
+                pageNum = (album.albumsList.Count - 1) / 6 + 1;
                 OpneAlbum(true);
             }
         }

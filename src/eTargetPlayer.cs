@@ -128,7 +128,7 @@ public class eTargetPlayer : MonoBehaviour
     /// action.
     /// </summary>
     public void RemoveMonoScript(int index,int i,int b) {
-        if (actionList.Count >=index&&actionList[index].action.Count>i&&actionList[index].action[i].monoScript.Count > b) {
+        if (index < actionList.Count&&actionList[index].action.Count>i&&actionList[index].action[i].monoScript.Count > b) {
             actionList[index].action[i].monoScript.RemoveAt(b);
         }
     }
@@ -136,18 +136,18 @@ public class eTargetPlayer : MonoBehaviour
     /// Adds an empty message entry to action i of list index.
     /// </summary>
     public void AddMonoScript(int index, int i) {
-        if (actionList.Count >= index&& actionList[index].action.Count >i) {
+        if (index < actionList.Count&& actionList[index].action.Count >i) {
             actionList[index].action[i].monoScript.Add(new ACTIONDATA.MonoScript());
         }
     }
 
     public void RemoveObjectEnabled(int index, int i, int b) {
-        if (actionList.Count >= index && actionList[index].action.Count > i && actionList[index].action[i].objectEnabled.Count > b) {
+        if (index < actionList.Count && actionList[index].action.Count > i && actionList[index].action[i].objectEnabled.Count > b) {
             actionList[index].action[i].objectEnabled.RemoveAt(b);
         }
     }
     public void AddObjectEnabled(int index, int i) {
-        if (actionList.Count >= index && actionList[index].action.Count > i) {
+        if (index < actionList.Count && actionList[index].action.Count > i) {
             actionList[index].action[i].objectEnabled.Add(new ACTIONDATA.ObjectEnabled());
         }
     }
@@ -155,12 +155,12 @@ public class eTargetPlayer : MonoBehaviour
     /// Appends a new timed action to list index.
     /// </summary>
     public void AddTime(int index) {
-        if(actionList.Count>= index) {
+        if(index < actionList.Count) {
             actionList[index].action.Add(new ACTIONDATA.Action());
         }
     }
     public void RemoveTime(int index,int i) {
-        if (actionList.Count >= index && actionList[index].action.Count > i) {
+        if (index < actionList.Count && actionList[index].action.Count > i) {
             actionList[index].action.RemoveAt(i);
         }
     }

@@ -311,7 +311,6 @@ public class PaintAlbum : MonoBehaviour {
             }
             if (i.Count > 0)
             {
-                // Removed from the last index down, so earlier removals do not shift the later ones.
                 for (int j = i.Count - 1; j >= 0; j--)
                 {
                     album.RemoveAlbum(i[j]);

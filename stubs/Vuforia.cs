@@ -82,7 +82,17 @@ namespace Vuforia
 			if (!enabled) return;
 			Status previous = CurrentStatus;
 			CurrentStatus = status;
-			foreach (ITrackableEventHandler h in handlers.ToList()) h.OnTrackableStateChanged(previous, status);
+			foreach (ITrackableEventHandler h in handlers.ToList())
+			{
+				try
+				{
+					h.OnTrackableStateChanged(previous, status);
+				}
+				catch (System.Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 		}
 
 		public override string ToString() { return "Trackable " + CurrentStatus + (enabled ? "" : " (off)"); }

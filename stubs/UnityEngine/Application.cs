@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -11,7 +10,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
@@ -146,8 +145,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.FixedStep; } }
-
-		public static float time { get { return (float)Engine.time; } }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -24,8 +24,6 @@ namespace UnityEngine
 
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
 		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
 	}
 
@@ -45,7 +43,6 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -63,8 +60,6 @@ namespace UnityEngine
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
 
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-
-		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
 		public static Vector3 Cross(Vector3 a, Vector3 b)
 		{

@@ -25,11 +25,9 @@ namespace UnityEngine
 	{
 		private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		private volatile bool done;
+		private readonly string url;
 		private string _error;
-
-		public readonly string url;
-
-		public byte[] bytes { get; private set; }
+		private byte[] bytes;
 
 		public WWW(string url) : this(url, null) { }
 
@@ -202,8 +200,6 @@ namespace UnityEngine
 
 		public string name { get; internal set; }
 
-		public float length { get; internal set; }
-
 		public float speed = 1;
 		public float time;
 
@@ -221,7 +217,7 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
-			states[newName] = new AnimationState { name = newName, length = clip.length };
+			states[newName] = new AnimationState { name = newName };
 		}
 
 		public bool Play(string animation)
@@ -251,7 +247,7 @@ namespace UnityEngine
 		internal override Component CloneFor(GameObject owner)
 		{
 			Animation a = (Animation)base.CloneFor(owner);
-			a.states = states.Values.ToDictionary(s => s.name, s => new AnimationState { name = s.name, length = s.length });
+			a.states = states.Values.ToDictionary(s => s.name, s => new AnimationState { name = s.name });
 			return a;
 		}
 

@@ -104,8 +104,6 @@ namespace UnityEngine
 
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, false) { }
 
 		internal GameObject(string name, bool prefab)
@@ -240,7 +238,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (Component c in gameObject.components.ToList())
 			{
-				MethodInfo m = Engine.FindMethod(c.GetType(), methodName, args.Length);
+				MethodInfo m = Engine.FindMethod(c.GetType(), methodName, args.Length) ?? Engine.FindMethod(c.GetType(), methodName, 0);
 				if (m == null) continue;
 				received = true;
 				Engine.Call(c, m, m.GetParameters().Length == 0 ? null : args);

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public enum FilterMode { Point, Bilinear, Trilinear }
 
@@ -183,11 +183,9 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture };
+			return new Sprite();
 		}
 	}
 

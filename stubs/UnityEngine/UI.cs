@@ -15,9 +15,20 @@ namespace UnityEngine.Events
 			listeners.Add(call);
 		}
 
+		/// <summary>Calls each listener; what one throws is logged and the others still run.</summary>
 		public void Invoke()
 		{
-			foreach (UnityAction call in listeners.ToArray()) call();
+			foreach (UnityAction call in listeners.ToArray())
+			{
+				try
+				{
+					call();
+				}
+				catch (System.Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 		}
 	}
 }

@@ -8,13 +8,7 @@ namespace IxvaLin.Core.Registration
 {
 	public class ClientRegistration : MonoBehaviour, IDisposable
 	{
-		/// <summary>
-		/// The environment variable REGISTRATION_URL, else the publisher's server.
-		/// </summary>
-		protected static string url
-		{
-			get { return Environment.GetEnvironmentVariable("REGISTRATION_URL") ?? "http://www.vendor.example/content/paintar/php/paintar.php"; }
-		}
+		protected static string url { get { return Environment.GetEnvironmentVariable("REGISTRATION_URL") ?? "http://www.vendor.example/content/paintar/php/paintar.php"; } }
 
 		protected static ClientRegistration _instance;
 

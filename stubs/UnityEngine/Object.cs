@@ -143,7 +143,7 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		public Component AddComponent(Type type)
+		private Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
@@ -160,6 +160,7 @@ namespace UnityEngine
 				t.localScale = old.localScale;
 				t._parent = old._parent;
 				t.children = old.children;
+				foreach (Transform child in t.children) child._parent = t;
 				if (t._parent != null) t._parent.children[t._parent.children.IndexOf(old)] = t;
 				components[0] = t;
 				return t;

@@ -165,7 +165,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour b in Running().ToList())
 			{
-				MethodInfo m = FindMethod(b.GetType(), "OnApplicationPause", 1) ?? FindMethod(b.GetType(), "OnApplicationPause", 0);
+				MethodInfo m = FindReceiver(b.GetType(), "OnApplicationPause", 1);
 				if (m != null) Call(b, m, m.GetParameters().Length == 0 ? null : new object[] { paused });
 			}
 		}
@@ -237,6 +237,12 @@ namespace UnityEngine
 			}
 			methods[key] = found;
 			return found;
+		}
+
+		/// <summary>The method that takes the value, else one of that name that takes none.</summary>
+		internal static MethodInfo FindReceiver(Type type, string name, int values)
+		{
+			return FindMethod(type, name, values) ?? FindMethod(type, name, 0);
 		}
 
 		private static void Message(Component c, string name)

@@ -239,7 +239,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (Component c in gameObject.components.ToList())
 			{
-				MethodInfo m = Engine.FindMethod(c.GetType(), methodName, args.Length) ?? Engine.FindMethod(c.GetType(), methodName, 0);
+				MethodInfo m = Engine.FindReceiver(c.GetType(), methodName, args.Length);
 				if (m == null) continue;
 				received = true;
 				Engine.Call(c, m, m.GetParameters().Length == 0 ? null : args);

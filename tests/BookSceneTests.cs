@@ -200,7 +200,7 @@ public class BookSceneTests : PlayerTest
 		AudioSource music = Find<AudioSource>("Music");
 		Assert.True(music.isPlaying);
 		Assert.True(music.loop);
-		Find<AudioPlayer>("Music").Pause();
+		Command("click Music Pause");
 		Assert.Equal("AudioSource music paused loop", music.ToString());
 		Find<AudioPlayer>("Music").Play();
 		Assert.True(music.isPlaying);

@@ -237,7 +237,7 @@ namespace UnityEngine
 		{
 			if (!gameObject.activeInHierarchy) return;
 			bool received = false;
-			foreach (Component c in gameObject.components.ToList())
+			foreach (MonoBehaviour c in gameObject.components.OfType<MonoBehaviour>().ToList())
 			{
 				MethodInfo m = Engine.FindReceiver(c.GetType(), methodName, args.Length);
 				if (m == null) continue;

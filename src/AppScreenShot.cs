@@ -76,10 +76,10 @@ public class AppScreenShot : MonoBehaviour {
 		}
 		if(Application.platform == RuntimePlatform.WindowsEditor)
 		{
-			FileStream _cache = new FileStream("E:/STTT/"+GetFileName(),FileMode.Create);
+			FileStream _cache = new FileStream("E:/STTT"+_fileName,FileMode.Create);
 			_cache.Write(bytes,0,bytes.Length);
 			_cache.Close();
-			album.AddAlbum("E:/STTT/" + GetFileName());
+			album.AddAlbum("E:/STTT" + _fileName);
 			Resources.UnloadUnusedAssets();
 		}
 		

@@ -43,9 +43,8 @@ public class LanguageManager : MonoBehaviour
         {
             language = PlayerPrefs.GetInt("AppLanguage");
         }
-        // Applied at start only when the sprite list has entries, even if the text or object lists
-        // are filled.
-        if (LanguageObjects!=null&& LanguageObjects.Count>0)
+        // Applied at start, also when the sprite list is empty and only texts or objects are set.
+        if (LanguageObjects!=null)
         {
             SetLangeage(language);
         }
@@ -74,7 +73,7 @@ public class LanguageManager : MonoBehaviour
         {
             language = 0;
         }
-        if (LanguageObjects != null && LanguageObjects.Count > 0)
+        if (LanguageObjects != null)
         {
             SetLangeage(language);
         }

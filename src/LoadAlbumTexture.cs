@@ -23,12 +23,14 @@ public class LoadAlbumTexture : MonoBehaviour {
         www = new WWW(albumPath);
         yield return www;
 
-        // On error the slot stays null, so IsLoadDone stays false, and this object is not
-        // destroyed.
+        // On error the slot gets a blank texture, so IsLoadDone can still become true.
         if (www.error == null) {
             Texture2D t2d = www.texture;
             albums.ReturnAlbumTexture(t2d,index);
-            Destroy(this.gameObject);
+        } else {
+            albums.ReturnAlbumTexture(new Texture2D(8, 8),index);
         }
+        www.Dispose();
+        Destroy(this.gameObject);
     }
 }

@@ -42,7 +42,7 @@ public class QrcodeScan : MonoBehaviour
     private Color32[] webCameraTextureData;
     /// <summary>
     /// A frame is decoded only while isScanActive is true and isDeCodeing is false; a QR hit flips
-    /// both, so each key is sent once per open.
+    /// both, so each key is sent once per open, and again only after a failed request.
     /// </summary>
     private bool isScanActive = false;
     private bool isDeCodeing = false;
@@ -97,11 +97,15 @@ public class QrcodeScan : MonoBehaviour
     }
 
     /// <summary>
-    /// Logs only; no tip object changes here.
+    /// Logs the error, hides the registering tip and re-arms scanning, so the next QR hit is sent
+    /// again.
     /// </summary>
     public void CallBackError(string error)
     {
         Debug.LogError(error);
+        RegisterTipGameObject.SetActive(false);
+        isDeCodeing = false;
+        isScanActive = true;
     }
     /// <summary>
     /// New and existing registrations both count as success; used-up and invalid keys use separate

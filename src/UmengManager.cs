@@ -13,10 +13,11 @@ public class UmengManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The toggle assumes calls alternate, starting with a pause.
+    /// The engine tells whether the app goes to the background (true) or comes back (false).
     /// </summary>
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
+        isPause = pauseStatus;
         if (isPause)
         {
             Umeng.Analytics.onPause();  //手机退到后台执行此方法。
@@ -25,7 +26,6 @@ public class UmengManager : MonoBehaviour
         {
             Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);///手机退到前台执行此方法。
         }
-        isPause = !isPause;
     }
 
     void OnApplicationQuit()

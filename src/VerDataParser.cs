@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class VerDataParser{
@@ -7,7 +8,7 @@ public class VerDataParser{
 	private const string ANDROIDURL = "android version url";
 	private const string IOSURL = "ios version url";
 	private const string ANDROIDFORCE = "android force update";
-	private const string IOSFORCE= "iso force update";
+	private const string IOSFORCE= "ios force update";
 	private const string ANDROIDMESSAGE = "android version message";
 	private const string IOSMESSAGE = "ios version message";
 
@@ -28,12 +29,12 @@ public class VerDataParser{
 				string optionName = GetJSONValue(tempStr[0]);
 				if(Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor){
 					if(optionName.Equals(ANDROIDVERSION)){	
-						tempData.SetVersion(float.Parse(GetJSONValue(tempStr[1])));
+						tempData.SetVersion(float.Parse(GetJSONValue(tempStr[1]), CultureInfo.InvariantCulture));
 					}else if(optionName.Equals(ANDROIDURL)){
 						string temp = string.Empty;
 						for(int i = 1; i < tempStr.Length; i++){
 							temp += tempStr[i];
-							if(i == 1)
+							if(i < tempStr.Length - 1)
 							{
 								temp += ":";
 							}
@@ -46,12 +47,12 @@ public class VerDataParser{
 					}
 				}else if(Application.platform == RuntimePlatform.IPhonePlayer){
 					if(optionName.Equals(IOSVERSION)){	
-						tempData.SetVersion(float.Parse(GetJSONValue(tempStr[1])));
+						tempData.SetVersion(float.Parse(GetJSONValue(tempStr[1]), CultureInfo.InvariantCulture));
 					}else if(optionName.Equals(IOSURL)){
 						string temp = string.Empty;
 						for(int i = 1; i < tempStr.Length; i++){
 							temp += tempStr[i];
-							if(i == 1)
+							if(i < tempStr.Length - 1)
 							{
 								temp += ":";
 							}
@@ -73,6 +74,7 @@ public class VerDataParser{
 	{
 		int first = val.IndexOf('"');
 		int end = val.LastIndexOf('"');
+		if(end <= first) end = val.Length;
 		int len = end - (first + 1);
 		string tempStr = val.Substring(first + 1, len);
 

@@ -46,6 +46,7 @@ public class VersionUpdate : MonoBehaviour {
 		}else{
 			ui.OnStartApp();
 		}
+		verJson.Dispose();
 	}
 
 	private void CheckVersion(VerData data)
@@ -90,6 +91,8 @@ public class VersionUpdate : MonoBehaviour {
 			}else{
 				ui.OnStartApp();
 			}
+		}else{
+			ui.OnStartApp();
 		}
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -20,6 +21,8 @@ public class MainSceneTests : PlayerTest
 		Assert.Contains("Umeng StartWithAppKeyAndChannelId android-app-key App Store", output.ToString());
 		Assert.Contains("Umeng onResume android-app-key App Store", output.ToString());
 		Assert.NotNull(Find("UmengManager"));
+		Engine.Pause(false);
+		Assert.DoesNotContain("Umeng onPause", output.ToString());
 		Engine.Pause(true);
 		Assert.Contains("Umeng onPause", output.ToString());
 	}
@@ -38,10 +41,10 @@ public class MainSceneTests : PlayerTest
 		Assert.Contains("Umeng FinishLevel your level name", output.ToString());
 	}
 
-	string VersionFile(string version, int force)
+	string VersionFile(string version, int force, string platform = "android")
 	{
 		string path = Path.Combine(dataPath, "version.json");
-		File.WriteAllText(path, "{\"android version\":\"" + version + "\",\"android version url\":\"http://apps.example/paint.apk\",\"android force update\":\"" + force + "\",\"android version message\":\"new pages\"}");
+		File.WriteAllText(path, "{\"" + platform + " version\":\"" + version + "\",\"" + platform + " version url\":\"http://apps.example/paint.apk\",\"" + platform + " force update\":\"" + force + "\",\"" + platform + " version message\":\"new pages, new sounds\"}");
 		return path;
 	}
 
@@ -65,13 +68,20 @@ public class MainSceneTests : PlayerTest
 	[InlineData("1.0", 1, true, false, false)]
 	[InlineData(null, 0, true, false, false)]
 	[InlineData("2.0", 0, false, false, false)]
-	public void VersionCheckBranches(string version, int force, bool network, bool panel, bool forced)
+	[InlineData("1.5", 1, true, true, true, RuntimePlatform.IPhonePlayer)]
+	[InlineData("2.0", 0, true, false, false, RuntimePlatform.OSXEditor)]
+	[InlineData("0.9", 0, true, false, false, RuntimePlatform.Android, "de-DE")]
+	public void VersionCheckBranches(string version, int force, bool network, bool panel, bool forced, RuntimePlatform platform = RuntimePlatform.Android, string culture = "en-US")
 	{
-		Environment.SetEnvironmentVariable("VERSION_URL", "file://" + (version == null ? Path.Combine(dataPath, "none.json") : VersionFile(version, force)));
+		Environment.SetEnvironmentVariable("VERSION_URL", "file://" + (version == null ? Path.Combine(dataPath, "none.json") : VersionFile(version, force, platform == RuntimePlatform.IPhonePlayer ? "ios" : "android")));
 		PlayerPrefs.SetInt("AppLanguage", 1);
 		Engine.reachability = network ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+		Engine.platform = platform;
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
 		Engine.LoadScene("main");
 		Engine.Frame();
+		CultureInfo.CurrentCulture = before;
 
 		Assert.Equal(panel, Find("VersionPanel") != null);
 		Assert.Equal(forced, Find("ForceUpdateButton") != null);
@@ -181,7 +191,7 @@ public class MainSceneTests : PlayerTest
 	}
 
 	[Fact]
-	public void BarcodeThatIsNotQrRescansAndNoNetworkReadsNothing()
+	public void BarcodeThatIsNotQrOrAFailedRequestRescansAndNoNetworkReadsNothing()
 	{
 		Environment.SetEnvironmentVariable("REGISTRATION_URL", "http://127.0.0.1:9/");
 		OpenScanner("Book1");
@@ -199,6 +209,9 @@ public class MainSceneTests : PlayerTest
 		Assert.Null(Find("RegisterTip"));
 
 		Engine.webcamImage = Path.Combine(dataPath, "QR_CODE.png");
+		Engine.Frame();
+		Assert.NotNull(Find("RegisterTip"));
+		RunUntil(() => Find("RegisterTip") == null);
 		Engine.Frame();
 		Assert.NotNull(Find("RegisterTip"));
 	}

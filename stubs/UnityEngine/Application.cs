@@ -20,7 +20,8 @@ namespace UnityEngine
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
-		public static event LogCallback logMessageReceivedThreaded;
+		/// <summary>Raised for the logs of the main thread only.</summary>
+		public static event LogCallback logMessageReceived;
 
 		public static RuntimePlatform platform { get { return Engine.platform; } }
 
@@ -52,13 +53,13 @@ namespace UnityEngine
 		internal static void Log(string condition, string stackTrace, LogType type)
 		{
 			Console.WriteLine("[" + type + "] " + condition);
-			LogCallback handlers = logMessageReceivedThreaded;
-			if (handlers != null) handlers(condition, stackTrace, type);
+			LogCallback handlers = logMessageReceived;
+			if (handlers != null && Environment.CurrentManagedThreadId == Engine.mainThread) handlers(condition, stackTrace, type);
 		}
 
 		internal static void ClearLogHandlers()
 		{
-			logMessageReceivedThreaded = null;
+			logMessageReceived = null;
 		}
 	}
 

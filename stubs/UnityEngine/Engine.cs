@@ -32,6 +32,8 @@ namespace UnityEngine
 		internal static bool mouseDown;
 		internal static Vector3 mousePosition;
 		internal static string guiPress;
+		/// <summary>The thread that last loaded a scene or ran a frame: the player loop's own.</summary>
+		internal static int mainThread;
 
 		/// <summary>Registers the code that builds a scene's objects.</summary>
 		public static void RegisterScene(string name, Action build)
@@ -83,6 +85,7 @@ namespace UnityEngine
 				if (!g.dontDestroy && g.hideFlags != HideFlags.HideAndDontSave) Object.Destroy(g);
 			}
 			currentScene = name;
+			mainThread = Environment.CurrentManagedThreadId;
 			building = true;
 			try
 			{
@@ -124,6 +127,7 @@ namespace UnityEngine
 		{
 			frameCount++;
 			time += FixedStep;
+			mainThread = Environment.CurrentManagedThreadId;
 			List<MonoBehaviour> behaviours = Running().ToList();
 			foreach (MonoBehaviour b in behaviours)
 			{
@@ -245,7 +249,7 @@ namespace UnityEngine
 			return FindMethod(type, name, values) ?? FindMethod(type, name, 0);
 		}
 
-		private static void Message(Component c, string name)
+		internal static void Message(Component c, string name)
 		{
 			MethodInfo m = FindMethod(c.GetType(), name, 0);
 			if (m != null) Call(c, m, null);

@@ -21,7 +21,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>file:// reads the file; http and https go through HttpClient, a GET or a form POST.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		private volatile bool done;
@@ -80,11 +80,18 @@ namespace UnityEngine
 
 		public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
 
+		/// <summary>Lets go of the downloaded data.</summary>
+		public void Dispose()
+		{
+			bytes = null;
+		}
+
+		/// <summary>Data that is not an image gives a small blank texture, as the engine's question-mark image.</summary>
 		public Texture2D texture
 		{
 			get
 			{
-				Texture2D t = bytes == null ? null : Texture2D.Decode(bytes);
+				Texture2D t = bytes == null ? null : Texture2D.Decode(bytes) ?? new Texture2D(8, 8);
 				if (t != null) t.name = Path.GetFileName(url);
 				return t;
 			}

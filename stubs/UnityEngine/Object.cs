@@ -183,7 +183,11 @@ namespace UnityEngine
 		internal void MarkDestroyed()
 		{
 			destroyed = true;
-			foreach (Component c in components) c.destroyed = true;
+			foreach (Component c in components)
+			{
+				c.destroyed = true;
+				if (c.awoken && c is MonoBehaviour) Engine.Message(c, "OnDestroy");
+			}
 			foreach (Transform child in transform.children.ToList()) child.gameObject.MarkDestroyed();
 		}
 

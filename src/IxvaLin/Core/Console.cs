@@ -11,7 +11,12 @@ namespace IxvaLin.Core
 
 		void Awake ()
 		{
-			Application.logMessageReceivedThreaded += ApplicationOnLogMessageReceivedThreaded;
+			Application.logMessageReceived += ApplicationOnLogMessageReceivedThreaded;
+		}
+
+		void OnDestroy ()
+		{
+			Application.logMessageReceived -= ApplicationOnLogMessageReceivedThreaded;
 		}
 
 		private void ApplicationOnLogMessageReceivedThreaded ( string condition, string stackTrace, LogType type )

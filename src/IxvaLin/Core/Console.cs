@@ -11,15 +11,15 @@ namespace IxvaLin.Core
 
 		void Awake ()
 		{
-			Application.logMessageReceived += ApplicationOnLogMessageReceivedThreaded;
+			Application.logMessageReceived += ApplicationOnLogMessageReceived;
 		}
 
 		void OnDestroy ()
 		{
-			Application.logMessageReceived -= ApplicationOnLogMessageReceivedThreaded;
+			Application.logMessageReceived -= ApplicationOnLogMessageReceived;
 		}
 
-		private void ApplicationOnLogMessageReceivedThreaded ( string condition, string stackTrace, LogType type )
+		private void ApplicationOnLogMessageReceived ( string condition, string stackTrace, LogType type )
 		{
 			string color;
 

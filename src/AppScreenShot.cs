@@ -10,7 +10,7 @@ public class AppScreenShot : MonoBehaviour {
 	private string _androidPath;
 	private string _fileName;
 	private SavedIOSPhotosAlbum _iosAlbum;
-	private bool _screeShotDone = false;//截图成功提示
+	private bool _screenShotDone = false;//截图成功提示
 	private float _tipTime;
 
 	private Rect _screenShotButtonRect;
@@ -36,10 +36,10 @@ public class AppScreenShot : MonoBehaviour {
 
 
 	void Update(){
-		if(_screeShotDone){
+		if(_screenShotDone){
 			_tipTime += Time.deltaTime;
 			if(_tipTime >= 2){
-				_screeShotDone = false;
+				_screenShotDone = false;
 			}
 		}
 	}
@@ -84,7 +84,7 @@ public class AppScreenShot : MonoBehaviour {
 		}
 		
 		_tipTime = 0;
-		_screeShotDone = true;
+		_screenShotDone = true;
 		if(uiroot != null){
 			uiroot.SetActive(true);
 		}

@@ -46,7 +46,7 @@ public class LanguageManager : MonoBehaviour
         // Applied at start, also when the sprite list is empty and only texts or objects are set.
         if (LanguageObjects!=null)
         {
-            SetLangeage(language);
+            SetLanguage(language);
         }
     }
     public bool GetCurrentLanguageIsChina()
@@ -75,12 +75,12 @@ public class LanguageManager : MonoBehaviour
         }
         if (LanguageObjects != null)
         {
-            SetLangeage(language);
+            SetLanguage(language);
         }
         // Saved after applying, so the next Awake restores this language.
         PlayerPrefs.SetInt("AppLanguage", language);
     }
-    private void SetLangeage(int iscn)
+    private void SetLanguage(int iscn)
     {
         // Values other than 0 or 1 change nothing on screen.
         if(iscn==0)

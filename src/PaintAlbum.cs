@@ -101,10 +101,10 @@ public class PaintAlbum : MonoBehaviour {
     private float _conLastTime;
     private bool _isCon;
     private float _screenWidth;
-    private float _screenHight;
+    private float _screenHeight;
     private Vector2 GetScreenPos(Vector2 pos)
     {
-        Vector2 dor = new Vector2(pos.x / _screenWidth, pos.y / _screenHight);
+        Vector2 dor = new Vector2(pos.x / _screenWidth, pos.y / _screenHeight);
         return dor;
     }
 
@@ -338,7 +338,7 @@ public class PaintAlbum : MonoBehaviour {
     {
         // Screen size is cached here for GetScreenPos.
         _screenWidth = Screen.width;
-        _screenHight = Screen.height;
+        _screenHeight = Screen.height;
         // The path must be set before LoadAlbum reads it.
         SetAlbumPath();
         LoadAlbum();

@@ -54,7 +54,7 @@ public class PaintImageTarget : MonoBehaviour
         targetRoot.GetComponentInChildren<eTargetPlayer>().Play(0);
 
         // Only this page keeps tracking, so another page in view cannot start a second capture.
-        PauseOtherTarckble(); ///暂停之前出现的
+        PauseOtherTrackables(); ///暂停之前出现的
         isFoundTarget = true;
     }
 
@@ -121,13 +121,13 @@ public class PaintImageTarget : MonoBehaviour
 
     //---------------------------
 
-    void PauseOtherTarckble()
+    void PauseOtherTrackables()
     {
 
         // Handlers are compared by reference, so the one on this object is skipped.
-        PaintTrackableEventHandler[] allTeants = (PaintTrackableEventHandler[])FindObjectsOfType(typeof(PaintTrackableEventHandler));
+        PaintTrackableEventHandler[] allHandlers = (PaintTrackableEventHandler[])FindObjectsOfType(typeof(PaintTrackableEventHandler));
         PaintTrackableEventHandler thisHandler = GetComponent<PaintTrackableEventHandler>();
-        foreach (PaintTrackableEventHandler t in allTeants)
+        foreach (PaintTrackableEventHandler t in allHandlers)
         {
             if (t != thisHandler)
             {

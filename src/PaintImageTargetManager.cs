@@ -28,7 +28,7 @@ public class PaintImageTargetManager : MonoBehaviour
     /// ShowImageTarget.
     /// </summary>
     private bool audioIsChina = true;
-    private bool audioisPlay = true;
+    private bool audioIsPlay = true;
 
     //---------------------------------
 
@@ -99,10 +99,10 @@ public class PaintImageTargetManager : MonoBehaviour
 
     public void OnChangeIsPlaySound(bool play)
     {
-        audioisPlay = play;
+        audioIsPlay = play;
         if (currentImageTarget != null)
         {
-            currentImageTarget.OnChangeOpenSound(audioisPlay);
+            currentImageTarget.OnChangeOpenSound(audioIsPlay);
         }
     }
 
@@ -171,7 +171,7 @@ public class PaintImageTargetManager : MonoBehaviour
         {
             currentImageTarget.OnImageTargetShow(tex);
             currentImageTarget.OnChangeSoundType(audioIsChina);
-            currentImageTarget.OnChangeOpenSound(audioisPlay);
+            currentImageTarget.OnChangeOpenSound(audioIsPlay);
             paintUiManager.OnClick_CloseImageTargetButton(true);
         }
     }
@@ -232,8 +232,8 @@ public class PaintImageTargetManager : MonoBehaviour
 
     void OnTargetTrackable(bool tracking)
     {
-        PaintTrackableEventHandler[] allTeants = (PaintTrackableEventHandler[])FindObjectsOfType(typeof(PaintTrackableEventHandler));
-        foreach (PaintTrackableEventHandler t in allTeants)
+        PaintTrackableEventHandler[] allHandlers = (PaintTrackableEventHandler[])FindObjectsOfType(typeof(PaintTrackableEventHandler));
+        foreach (PaintTrackableEventHandler t in allHandlers)
         {
             t.OnEnabledTracking(tracking);
         }

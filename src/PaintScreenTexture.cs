@@ -28,10 +28,10 @@ public class PaintScreenTexture : MonoBehaviour
     // PRIVATE MEMBERS
     //---------------------------------
     float screenWidth;
-    float screenHigth;
+    float screenHeight;
 
     Color _findColor = new Color(1, 1, 0, 0.5f);
-    Color _unfindeColor = new Color(1, 0, 0, 0.5f);
+    Color _unfindColor = new Color(1, 0, 0, 0.5f);
 
 
     Camera _mainCamera;
@@ -110,7 +110,7 @@ public class PaintScreenTexture : MonoBehaviour
         for (int i = 0; i < _targetVer.Length; i++)
         {
             _verticesOnScreen[i] = Camera.main.WorldToScreenPoint(_targetVer[i]);
-            _screenTextureUV[i] = new Vector2(_verticesOnScreen[i].x / screenWidth, _verticesOnScreen[i].y / screenHigth);
+            _screenTextureUV[i] = new Vector2(_verticesOnScreen[i].x / screenWidth, _verticesOnScreen[i].y / screenHeight);
         }
 
 
@@ -176,7 +176,7 @@ public class PaintScreenTexture : MonoBehaviour
         for (int i = 0; i < _targetVer.Length; i++)
         {
             _verticesOnScreen[i] = Camera.main.WorldToScreenPoint(_targetVer[i]);
-            _screenTextureUV[i] = new Vector2(_verticesOnScreen[i].x / screenWidth, _verticesOnScreen[i].y / screenHigth);
+            _screenTextureUV[i] = new Vector2(_verticesOnScreen[i].x / screenWidth, _verticesOnScreen[i].y / screenHeight);
         }
         _textureMesh.uv = _screenTextureUV;
         yield return new WaitForEndOfFrame();
@@ -207,7 +207,7 @@ public class PaintScreenTexture : MonoBehaviour
         for (int i = 0; i < _targetVer.Length; i++)
         {
             _verticesOnScreen[i] = Camera.main.WorldToScreenPoint(_targetVer[i]);
-            _screenTextureUV[i] = new Vector2(_verticesOnScreen[i].x / screenWidth, _verticesOnScreen[i].y / screenHigth);
+            _screenTextureUV[i] = new Vector2(_verticesOnScreen[i].x / screenWidth, _verticesOnScreen[i].y / screenHeight);
         }
         _textureMesh.uv = _screenTextureUV;
         int width = _outTexture.width;
@@ -225,26 +225,26 @@ public class PaintScreenTexture : MonoBehaviour
 
 
 
-    void SetMacthRect()
+    void SetMatchRect()
     {
         screenWidth = Screen.width;
-        screenHigth = Screen.height;
+        screenHeight = Screen.height;
 
         // For 1920x1080, hw is 0.5625 < 0.6, so the frame spans x 518..1402 and y 216..864.
-        float hw = screenHigth / screenWidth;
+        float hw = screenHeight / screenWidth;
         if (hw >= 0.6f)
         {
             int rectwidth = (int)(screenWidth * 0.6f);
-            int rectheight = (int)(screenHigth * 0.6f);
+            int rectheight = (int)(screenHeight * 0.6f);
             // The third and fourth Rect arguments hold right and bottom edges, as
             // CheckInsideScreen expects.
-            matchRect = new Rect(screenWidth * 0.2f, screenHigth * 0.2f, rectwidth + screenWidth * 0.2f, rectheight + screenHigth * 0.2f);
+            matchRect = new Rect(screenWidth * 0.2f, screenHeight * 0.2f, rectwidth + screenWidth * 0.2f, rectheight + screenHeight * 0.2f);
         }
         else
         {
             int rectwidth = (int)(screenWidth * 0.46f);
-            int rectheight = (int)(screenHigth * 0.6f);
-            matchRect = new Rect(screenWidth * 0.27f, screenHigth * 0.2f, rectwidth + screenWidth * 0.27f, rectheight + screenHigth * 0.2f);
+            int rectheight = (int)(screenHeight * 0.6f);
+            matchRect = new Rect(screenWidth * 0.27f, screenHeight * 0.2f, rectwidth + screenWidth * 0.27f, rectheight + screenHeight * 0.2f);
         }
     }
 
@@ -252,7 +252,7 @@ public class PaintScreenTexture : MonoBehaviour
     //初始化模型
     void InitScreenTexture()
     {
-        SetMacthRect();
+        SetMatchRect();
 
         _mainCamera = Camera.main;
 
@@ -272,7 +272,7 @@ public class PaintScreenTexture : MonoBehaviour
         _screenCamera.cullingMask = 1 << 9;
         _mainCamera.transform.Find("BackgroundPlane").gameObject.layer = 9;
         _inTexture = new RenderTexture(Screen.width, Screen.height, 24);
-        _targetMaterial.color = _unfindeColor;
+        _targetMaterial.color = _unfindColor;
         _screenCamera.targetTexture = _inTexture;
         _inMaterial.mainTexture = _inTexture;
 

@@ -15,7 +15,7 @@ public class VerDataParser{
 	public VerDataParser()
 	{
 	}
-	public  VerData ParserVerData(string var)
+	public  VerData ParseVerData(string var)
 	{
 
 		VerData tempData = new VerData();

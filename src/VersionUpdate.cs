@@ -37,7 +37,7 @@ public class VersionUpdate : MonoBehaviour {
 		yield return verJson;
 		if(verJson.error == null){
 			VerDataParser parser = new VerDataParser();
-			verData = parser.ParserVerData(verJson.text);
+			verData = parser.ParseVerData(verJson.text);
 			if(verData != null){
 				CheckVersion(verData);
 			}else{
@@ -64,7 +64,7 @@ public class VersionUpdate : MonoBehaviour {
 				}
 
 				if(data.forceUpdate == 0){
-					ui.OnVersionUdate(currentver,newver,data.versionURL);
+					ui.OnVersionUpdate(currentver,newver,data.versionURL);
 				}else if(data.forceUpdate == 1){
 					ui.OnVersionForceUpdate(currentver,newver,data.versionURL);
 				}
@@ -84,7 +84,7 @@ public class VersionUpdate : MonoBehaviour {
 				}
 				
 				if(data.forceUpdate == 0){
-					ui.OnVersionUdate(currentver,newver,data.versionURL);
+					ui.OnVersionUpdate(currentver,newver,data.versionURL);
 				}else if(data.forceUpdate == 1){
 					ui.OnVersionForceUpdate(currentver,newver,data.versionURL);
 				}

@@ -25,7 +25,7 @@ public class VersionUpdateUI : MonoBehaviour {
 		updateOjbect.SetActive(false);
 	}
 
-	public void OnVersionUdate(string cver,string nver,string url){
+	public void OnVersionUpdate(string cver,string nver,string url){
 		updateURL = url;
 		versionCheck.SetActive(false);
 		netError.SetActive(false);

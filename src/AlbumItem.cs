@@ -5,7 +5,7 @@ public class AlbumItem : MonoBehaviour {
 	private int albumIndex;
 	private string albumPath;
 	private PaintAlbum albumManager;
-	private bool click;
+	private bool clickable;
 	Color nonecolor = new Color(1f,0,0,0f);
 	Color okcolor = new Color(1,1,1,1);
 	public void InitAlbumItem(PaintAlbum manager ,int i,Texture2D t2d){
@@ -13,11 +13,11 @@ public class AlbumItem : MonoBehaviour {
 		albumManager = manager;
 		if(t2d == null){
 			GetComponent<RawImage>().color = nonecolor;
-			click = false;
+			clickable = false;
 		}else{
 			GetComponent<RawImage>().color = okcolor;
 			GetComponent<RawImage>().texture = t2d;
-			click = true;
+			clickable = true;
 		}
 	}
 	void Start(){
@@ -26,7 +26,7 @@ public class AlbumItem : MonoBehaviour {
 		});
 	}
 	public void OnClick(){
-		if(click)
+		if(clickable)
 			albumManager.OpenPhotos(albumIndex);
 	}
 }

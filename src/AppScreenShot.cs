@@ -109,10 +109,10 @@ public class AppScreenShot : MonoBehaviour {
 			_androidPath = Application.persistentDataPath + "/" + probjectName;
 		}
 		
-		DirectoryInfo dirt = new DirectoryInfo(_androidPath + "/");
+		DirectoryInfo dir = new DirectoryInfo(_androidPath + "/");
 		
-		if(!dirt.Exists){
-			dirt.Create();
+		if(!dir.Exists){
+			dir.Create();
 		}
 	}
 }

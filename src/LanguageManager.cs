@@ -80,10 +80,10 @@ public class LanguageManager : MonoBehaviour
         // Saved after applying, so the next Awake restores this language.
         PlayerPrefs.SetInt("AppLanguage", language);
     }
-    private void SetLanguage(int iscn)
+    private void SetLanguage(int languageIndex)
     {
         // Values other than 0 or 1 change nothing on screen.
-        if(iscn==0)
+        if(languageIndex==0)
         {
             if(LanguageObjects!=null)
             {
@@ -108,7 +108,7 @@ public class LanguageManager : MonoBehaviour
                 }
             }
         }
-        else if(iscn==1)
+        else if(languageIndex==1)
         {
             if (LanguageObjects != null)
             {

@@ -23,9 +23,9 @@ public class LoadScene : MonoBehaviour
 
         // The slider runs from 1 down toward 0 as loading progresses.
         LoadSlider.value = 1;
-        string sn=PlayerPrefs.GetString("LoadScene");
+        string sceneName=PlayerPrefs.GetString("LoadScene");
         isLoading = true;
-        async = SceneManager.LoadSceneAsync(sn);
+        async = SceneManager.LoadSceneAsync(sceneName);
         yield return async;
         Resources.UnloadUnusedAssets();
     }

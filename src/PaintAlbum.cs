@@ -31,7 +31,7 @@ public class PaintAlbum : MonoBehaviour {
 
     /// <summary>
     /// A swipe flips one page. It must be a single touch that moved and ended within 0.35 s, travel
-    /// mostly sideways, and cover more than 10% of the screen width. After a flip, _isCon blocks
+    /// mostly sideways, and cover more than 10% of the screen width. After a flip, _canFlip blocks
     /// further flips for one second.
     /// </summary>
     void AlbumHandlerTapInput()
@@ -46,28 +46,28 @@ public class PaintAlbum : MonoBehaviour {
             }
             if (Input.GetTouch(0).phase == TouchPhase.Moved)
             {
-                _tapHand = true;
+                _tapMoved = true;
             }
             if (Input.GetTouch(0).phase == TouchPhase.Ended)
             {
-                // _tapLastTime counts only while _tapHand is set, that is, from the first Moved
+                // _tapLastTime counts only while _tapMoved is set, that is, from the first Moved
                 // frame onward.
-                if (_tapHand && _tapLastTime < 0.35f)
+                if (_tapMoved && _tapLastTime < 0.35f)
                 {
-                    _tapHand = false;
-                    Vector2 lastEVec2 = GetScreenPos(Input.GetTouch(0).position);
+                    _tapMoved = false;
+                    Vector2 tapEndPos = GetScreenPos(Input.GetTouch(0).position);
 
                     // Positions are normalized by screen size, so 0.1 means a tenth of the width.
-                    float lastex = Mathf.Abs(lastEVec2.x - _tapStartPos.x);
+                    float moveX = Mathf.Abs(tapEndPos.x - _tapStartPos.x);
 
-                    float lastey = Mathf.Abs(lastEVec2.y - _tapStartPos.y);
+                    float moveY = Mathf.Abs(tapEndPos.y - _tapStartPos.y);
 
-                    if (lastex > lastey)
+                    if (moveX > moveY)
                     {
-                        if (lastex > 0.1f && _isCon == true)
+                        if (moveX > 0.1f && _canFlip == true)
                         {
                             // A finger moving right goes back one page, clamped at 0.
-                            if (lastEVec2.x > _tapStartPos.x)
+                            if (tapEndPos.x > _tapStartPos.x)
                             {
                                 page--;
                                 if (page <= 0)
@@ -88,7 +88,7 @@ public class PaintAlbum : MonoBehaviour {
                                 Debug.LogError("向右滑动 page " + page);
                                 RefreshAlbum();
                             }
-                            _isCon = false;
+                            _canFlip = false;
                         }
                     }
                 }
@@ -96,10 +96,10 @@ public class PaintAlbum : MonoBehaviour {
         }
     }
     private Vector2 _tapStartPos;
-    private bool _tapHand;
+    private bool _tapMoved;
     private float _tapLastTime;
-    private float _conLastTime;
-    private bool _isCon;
+    private float _flipWaitTime;
+    private bool _canFlip;
     private float _screenWidth;
     private float _screenHeight;
     private Vector2 GetScreenPos(Vector2 pos)
@@ -114,18 +114,18 @@ public class PaintAlbum : MonoBehaviour {
         if (isOpenAlbum)
         {
             // Cooldown: flips are allowed again one second after the previous flip.
-            if (!_isCon)
+            if (!_canFlip)
             {
-                _conLastTime += Time.deltaTime;
+                _flipWaitTime += Time.deltaTime;
 
-                if (_conLastTime >= 1)
+                if (_flipWaitTime >= 1)
                 {
-                    _conLastTime = 0;
-                    _isCon = true;
+                    _flipWaitTime = 0;
+                    _canFlip = true;
                 }
             }
 
-            if (_tapHand)
+            if (_tapMoved)
             {
                 _tapLastTime += Time.deltaTime;
             }
@@ -243,8 +243,8 @@ public class PaintAlbum : MonoBehaviour {
         for (int i=0;i<album.albumsList.Count;i++)
         {
             // Index i falls on page i / 6; for example, index 13 is on page 2.
-            int cu = (i - i % 6) / 6;
-            if (cu == page)
+            int itemPage = (i - i % 6) / 6;
+            if (itemPage == page)
             {
                 pageList.Add(i);
             }
@@ -297,7 +297,7 @@ public class PaintAlbum : MonoBehaviour {
         {
             album = LoadXml(_path);
             // Collects the indices of entries whose image file no longer exists.
-            List<int> i = new List<int>();
+            List<int> missing = new List<int>();
             for(int j=0;j< album.albumsList.Count;j++)
             {
                 if (album.GetAlbumExists(j)==true)
@@ -306,14 +306,14 @@ public class PaintAlbum : MonoBehaviour {
                 }
                 else
                 {
-                    i.Add(j);
+                    missing.Add(j);
                 }
             }
-            if (i.Count > 0)
+            if (missing.Count > 0)
             {
-                for (int j = i.Count - 1; j >= 0; j--)
+                for (int j = missing.Count - 1; j >= 0; j--)
                 {
-                    album.RemoveAlbum(i[j]);
+                    album.RemoveAlbum(missing[j]);
                 }   
                 SaveAlbum();
             }
@@ -325,9 +325,9 @@ public class PaintAlbum : MonoBehaviour {
                 for (int j = 0; j < album.albumsList.Count; j++)
                 {
                     albumTexture.Add(null);
-                    GameObject lda = new GameObject("LoadAlbum" + j);
-                    lda.AddComponent<LoadAlbumTexture>();
-                    lda.GetComponent<LoadAlbumTexture>().Load(album.GetAlbumPath(j), j, this);
+                    GameObject loader = new GameObject("LoadAlbum" + j);
+                    loader.AddComponent<LoadAlbumTexture>();
+                    loader.GetComponent<LoadAlbumTexture>().Load(album.GetAlbumPath(j), j, this);
                 }
                 pageNum = (album.albumsList.Count - 1) / 6 + 1;
                 OpneAlbum(true);

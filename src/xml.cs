@@ -14,19 +14,19 @@ public class xml: MonoBehaviour
     /// <summary>
     /// 反序列化指定的数据
     /// </summary>
-    public object LoadAsset(string data,Type obj)
+    public object LoadAsset(string data,Type type)
     {
         // An empty string returns null instead of being deserialized.
         if (data != string.Empty)//如果数据不为空
         { 
-            return this.DeserializeObject(data,obj);
+            return this.DeserializeObject(data,type);
         }
         return null;
     }
     /// <summary> 
     /// 读取指定文件并反序列化其内容 
     /// </summary> 
-    public object Load(string path,Type obj)
+    public object Load(string path,Type type)
     {
         // The whole file is read as text; an empty file returns null.
         StreamReader sr = File.OpenText(path);
@@ -34,7 +34,7 @@ public class xml: MonoBehaviour
         sr.Close();
         if (s != string.Empty)//如果内容不为空
         {
-            return this.DeserializeObject(s, obj);
+            return this.DeserializeObject(s, type);
         }
         return null;
     }
@@ -42,9 +42,9 @@ public class xml: MonoBehaviour
     /// <summary>
     /// 把目标对象序列化后保存到指定路径。
     /// </summary>
-    public void Save(string path, object data,Type obj)
+    public void Save(string path, object data,Type type)
     {
-        string sql = SerializeObject(data,obj);
+        string xmlText = SerializeObject(data,type);
         StreamWriter sw ;
         FileInfo t = new FileInfo(path);
         // An existing file is deleted first, so the new text fully replaces it.
@@ -57,14 +57,14 @@ public class xml: MonoBehaviour
             t.Delete();
             sw = t.CreateText();
         }
-        sw.Write(sql);
+        sw.Write(xmlText);
         sw.Close();
     }
-    private string SerializeObject(object tobject, Type obj)
+    private string SerializeObject(object tobject, Type type)
     {
         string xmlizedString = null;
         MemoryStream memoryStream = new MemoryStream();
-        XmlSerializer xs = new XmlSerializer(obj);
+        XmlSerializer xs = new XmlSerializer(type);
         XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
         xs.Serialize(xmlTextWriter, tobject);
         memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
@@ -74,9 +74,9 @@ public class xml: MonoBehaviour
     /// <summary>
     ///  反序列化对象
     /// </summary>
-    private object DeserializeObject(string pXmlizedString, Type obj)
+    private object DeserializeObject(string pXmlizedString, Type type)
     {
-        XmlSerializer xs = new XmlSerializer(obj);
+        XmlSerializer xs = new XmlSerializer(type);
         MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
         XmlReaderSettings settings = new XmlReaderSettings();
         // A null resolver stops the reader from fetching external resources the document refers

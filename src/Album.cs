@@ -21,20 +21,15 @@ public class Album{
 
 	public string GetAlbumName(int index)
 	{
-		string temName = albumsList[index].Substring(albumsList[index].LastIndexOf('/') + 1);
-		return temName;
+		return albumsList[index].Substring(albumsList[index].LastIndexOf('/') + 1);
 	}
 	public string GetAlbumPath(int index){
-		string tempPath = "file:///" + albumsList[index];
-		
-		return tempPath;
+		return "file:///" + albumsList[index];
 	}
 
 	public bool GetAlbumExists(int index)
 	{
-		FileInfo fs = new FileInfo(albumsList[index]);
-		
-		return fs.Exists;
+		return new FileInfo(albumsList[index]).Exists;
 
 
 	}

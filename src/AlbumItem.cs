@@ -7,7 +7,7 @@ public class AlbumItem : MonoBehaviour {
 	private PaintAlbum albumManager;
 	private bool clickable;
 	Color nonecolor = new Color(1f,0,0,0f);
-	Color okcolor = new Color(1,1,1,1);
+	Color okcolor = Color.white;
 	public void InitAlbumItem(PaintAlbum manager ,int i,Texture2D t2d){
 		albumIndex = i;
 		albumManager = manager;

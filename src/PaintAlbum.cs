@@ -104,8 +104,7 @@ public class PaintAlbum : MonoBehaviour {
     private float _screenHeight;
     private Vector2 GetScreenPos(Vector2 pos)
     {
-        Vector2 dor = new Vector2(pos.x / _screenWidth, pos.y / _screenHeight);
-        return dor;
+        return new Vector2(pos.x / _screenWidth, pos.y / _screenHeight);
     }
 
 

@@ -46,7 +46,7 @@ public class PaintImageTarget : MonoBehaviour
         // The model is spawned only after a capture; until then the target has nothing to show.
         targetObject = Instantiate(targetPrefabs, targetRoot.transform.position, targetRoot.transform.rotation) as GameObject;
         targetObject.transform.parent = targetRoot.transform;
-        targetObject.transform.localScale = new Vector3(1, 1, 1);
+        targetObject.transform.localScale = Vector3.one;
        
         // The texture must be applied before Play so the first animated frame already shows the
         // colouring.

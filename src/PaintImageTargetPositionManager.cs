@@ -78,7 +78,7 @@ public class PaintImageTargetPositionManager : MonoBehaviour
             targetObject.transform.position = Vector3.Lerp(targetObject.transform.position, Vector3.zero, Time.deltaTime * 5);
             targetObject.transform.rotation = Quaternion.Slerp(targetObject.transform.rotation, Quaternion.identity, Time.deltaTime * 5);
 
-            if (Vector3.Distance(targetObject.transform.position, new Vector3(0, 0, 0)) < 1)
+            if (Vector3.Distance(targetObject.transform.position, Vector3.zero) < 1)
             {
                 positionTo3D = false;
                 targetObject.transform.position = Vector3.zero;

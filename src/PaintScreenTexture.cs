@@ -312,7 +312,7 @@ public class PaintScreenTexture : MonoBehaviour
             float _imageY = ((float)_my / (float)titleSize) * imageTargetSize.y - imageTargetSize.y * 0.5f;
 
 
-            _normals[i] = new Vector3(0, 0, 1);
+            _normals[i] = Vector3.forward;
             _textureVer[i] = new Vector3(_x, _y, 0);
             _targetVer[i] = new Vector3(_imageX, 0, _imageY);
             float _u = _mx * (1.0f / titleSize);

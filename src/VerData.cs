@@ -27,7 +27,7 @@ public class VerData{
 
 	public void SetVersionMsg(string var)
 	{
-		this.versionMsg = var;;
+		this.versionMsg = var;
 	}
 
 }

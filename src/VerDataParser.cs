@@ -76,8 +76,6 @@ public class VerDataParser{
 		int end = val.LastIndexOf('"');
 		if(end <= first) end = val.Length;
 		int len = end - (first + 1);
-		string tempStr = val.Substring(first + 1, len);
-
-		return tempStr;
+		return val.Substring(first + 1, len);
 	}
 }

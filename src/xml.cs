@@ -62,14 +62,11 @@ public class xml: MonoBehaviour
     }
     private string SerializeObject(object tobject, Type type)
     {
-        string xmlizedString = null;
         MemoryStream memoryStream = new MemoryStream();
         XmlSerializer xs = new XmlSerializer(type);
         XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
         xs.Serialize(xmlTextWriter, tobject);
-        memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
-        xmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
-        return xmlizedString;
+        return UTF8ByteArrayToString(memoryStream.ToArray());
     }
     /// <summary>
     ///  反序列化对象
@@ -92,8 +89,7 @@ public class xml: MonoBehaviour
     {
         // Invalid bytes become replacement characters instead of throwing.
         UTF8Encoding encoding = new UTF8Encoding();
-        string constr = encoding.GetString(characters);
-        return constr;
+        return encoding.GetString(characters);
     }
     /// <summary>
     /// 字符串转UTF8字节数组
@@ -101,7 +97,6 @@ public class xml: MonoBehaviour
     private Byte[] StringToUTF8ByteArray(string XmlString)
     {
         UTF8Encoding encoding = new UTF8Encoding();
-        Byte[] byteArray = encoding.GetBytes(XmlString);
-        return byteArray;
+        return encoding.GetBytes(XmlString);
     }
 }
